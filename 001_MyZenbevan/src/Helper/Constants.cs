@@ -6,7 +6,7 @@ namespace MyZenbevan.Helper
     {
         public Constants() { }
 
-        public static readonly string END_POINT = "http://203.0.113.10/api/zenbevan/";
+        public static readonly string END_POINT = System.Environment.GetEnvironmentVariable("ZENBEVAN_END_POINT") ?? "http://203.0.113.10/api/zenbevan/";
 
         public static readonly List<string> CATEGORIES = new List<string> { "Ballade", "Etude", "Impromptu", "Mazurka", "Nocturne", "Orchestra", "Other", "Polonaise", "Prelude", "Rondo", "Scherzo", "Sonata", "Waltz" };
 
