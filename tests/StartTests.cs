@@ -1,0 +1,52 @@
+using System.IO;
+using System.Linq;
+using Android.Content;
+using MyZenbevan.CustomClasses;
+using Xamarin.Forms;
+using Xunit;
+
+namespace MyZenbevan.Tests
+{
+    public class StartTests
+    {
+        [Fact]
+        public void StartDeploysTheDatabaseOnceAndShowsHome()
+        {
+            var app = Harness.Start();
+
+            Assert.True(File.Exists(Path.Combine(app.Storage, "MyZenbevan", ".nomedia")));
+            Assert.True(File.Exists(Path.Combine(app.Storage, "MyZenbevan", "Library", App.DATABASE_NAME)));
+            Assert.Equal(new[] { "== My Zenbevan ==", "[Favorites]", "[Browse All Pieces]", "[Browse By Category]" }, app.Lines);
+
+            App.Database.ToggleFavorite(4);
+            Harness.Start(app.Storage);
+            Assert.True(App.Database.IsFavorite(4));
+        }
+
+        [Fact]
+        public void AboutActionsStartTheirIntents()
+        {
+            var app = Harness.Start();
+            var menu = (ListView)((FlyoutPage)Application.Current.MainPage).Flyout.FindByName<ListView>("menuLV");
+            menu.SelectedItem = menu.ItemsSource.Cast<MasterPageItem>().Single(i => i.Title == "About");
+
+            app.Click("Share");
+            app.Click("Rate");
+            app.Click("Feedback");
+
+            var intents = app.Activity.StartedActivities;
+            Assert.Equal(3, intents.Count);
+            var share = (Intent)intents[0].Extras[Intent.ExtraIntent];
+            Assert.Equal(Intent.ActionChooser, intents[0].Action);
+            Assert.Equal(Intent.ActionSend, share.Action);
+            Assert.Equal("text/plain", share.Type);
+            Assert.Contains("market", "" + intents[1].Data);
+            Assert.Equal(Intent.ActionView, intents[1].Action);
+            var mail = (Intent)intents[2].Extras[Intent.ExtraIntent];
+            Assert.Equal(Intent.ActionSendto, mail.Action);
+            Assert.Equal("mailto:", mail.Data.ToString());
+            Assert.Equal(new[] { "feedback@sheetmusic.example" }, mail.Extras[Intent.ExtraEmail]);
+            Assert.Equal("Feedback/Suggestions for MyZenbevan", mail.Extras[Intent.ExtraSubject]);
+        }
+    }
+}
