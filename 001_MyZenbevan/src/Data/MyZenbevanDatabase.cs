@@ -68,10 +68,10 @@ namespace MyZenbevan.Data
             if (piece == null)
             {
                 piece = new Favorite { piece_id = piece_id };
-                database.InsertAsync(piece);
+                database.InsertAsync(piece).Wait();
             }
             else
-                database.DeleteAsync(piece);
+                database.DeleteAsync(piece).Wait();
         }
 
         public bool IsFavorite(int piece_id)
