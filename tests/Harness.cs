@@ -89,6 +89,12 @@ namespace MyZenbevan.Tests
             ((IButtonController)button).SendClicked();
         }
 
+        public void Menu(string title)
+        {
+            var menu = ((FlyoutPage)Application.Current.MainPage).Flyout.FindByName<ListView>("menuLV");
+            menu.SelectedItem = menu.ItemsSource.Cast<CustomClasses.MasterPageItem>().Single(i => i.Title == title);
+        }
+
         public void Toolbar(string text)
         {
             ((IMenuItemController)Screen.ToolbarItems.Single(t => t.Text == text)).Activate();

@@ -1,8 +1,5 @@
 using System.IO;
-using System.Linq;
 using Android.Content;
-using MyZenbevan.CustomClasses;
-using Xamarin.Forms;
 using Xunit;
 
 namespace MyZenbevan.Tests
@@ -27,8 +24,7 @@ namespace MyZenbevan.Tests
         public void AboutActionsStartTheirIntents()
         {
             var app = Harness.Start();
-            var menu = (ListView)((FlyoutPage)Application.Current.MainPage).Flyout.FindByName<ListView>("menuLV");
-            menu.SelectedItem = menu.ItemsSource.Cast<MasterPageItem>().Single(i => i.Title == "About");
+            app.Menu("About");
 
             app.Click("Share");
             app.Click("Rate");

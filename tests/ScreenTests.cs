@@ -1,0 +1,190 @@
+using System;
+using System.Linq;
+using System.Threading.Tasks;
+using MyZenbevan.CustomClasses;
+using MyZenbevan.CustomComponents;
+using MyZenbevan.Helper;
+using MyZenbevan.Pages;
+using Rg.Plugins.Popup.Services;
+using Xamarin.Forms;
+using Xunit;
+
+namespace MyZenbevan.Tests
+{
+    public class ScreenTests
+    {
+        static readonly string[] ByOpus = { "River Etude", "Storm Etude", "Ballade of the Grey Shore", "Little Prelude", "Heroic Polonaise", "Sunlit Waltz", "Winter Waltz", "Spring Mazurka", "Evening Nocturne", "Lantern Nocturne" };
+
+        [Fact]
+        public void MenuShowsEachEntrysPageAsDetail()
+        {
+            var app = Harness.Start();
+            var main = (FlyoutPage)Application.Current.MainPage;
+            var menu = main.Flyout.FindByName<ListView>("menuLV");
+            var titles = menu.ItemsSource.Cast<MasterPageItem>().Select(item =>
+            {
+                main.IsPresented = true;
+                menu.SelectedItem = item;
+                Assert.False(main.IsPresented);
+                Assert.IsType(item.TargetType, app.Screen);
+                return app.Screen.Title;
+            });
+            Assert.Equal(new[] { "My Zenbevan", "All", "Browse Categories", "About" }, titles.ToArray());
+        }
+
+        [Fact]
+        public async Task BrowseAllPiecesListsTheCatalogueByOpusAndRefreshes()
+        {
+            var app = Harness.Start();
+            await app.OpenList("Browse All Pieces");
+
+            Assert.Equal(ByOpus, app.Rows);
+            Assert.Contains("- Ballade of the Grey Shore / Op. 23 | G Minor | Df: 8 | Pg: 3", app.Lines);
+            var list = app.Find<ListView>("piecesLV");
+            list.BeginRefresh();
+            Assert.False(list.IsRefreshing);
+            Assert.Equal(ByOpus, app.Rows);
+        }
+
+        [Fact]
+        public async Task BrowseByCategoryListsThatCategorysPieces()
+        {
+            var app = Harness.Start();
+            app.Click("Browse By Category");
+            Assert.Equal(Constants.CATEGORIES, app.Rows);
+
+            await app.Select("Nocturne");
+            await Harness.Until(() => app.Rows.Count == 2);
+            Assert.Equal("Nocturne", app.Screen.Title);
+            Assert.Equal(new[] { "Evening Nocturne", "Lantern Nocturne" }, app.Rows);
+        }
+
+        [Fact]
+        public async Task SortReordersTheList()
+        {
+            var app = Harness.Start();
+            await app.OpenList("Browse All Pieces");
+
+            app.Toolbar("Sort");
+            await app.Answer("Difficulty Ascending");
+            Assert.Equal(new[] { "Sunlit Waltz", "Lantern Nocturne", "Little Prelude", "Spring Mazurka", "Evening Nocturne", "Winter Waltz", "River Etude", "Ballade of the Grey Shore", "Storm Etude", "Heroic Polonaise" }, app.Rows);
+            app.Toolbar("Sort");
+            await app.Answer("Difficulty Descending");
+            Assert.Equal("Heroic Polonaise", app.Rows[0]);
+            app.Toolbar("Sort");
+            await app.Answer("Opus");
+            Assert.Equal(ByOpus, app.Rows);
+            app.Toolbar("Sort");
+            await app.Answer("Cancel");
+            Assert.Equal(ByOpus, app.Rows);
+        }
+
+        static async Task Filter(string key, string min, string max)
+        {
+            var popup = (FilterPopup)PopupNavigation.PopupStack.Single();
+            popup.FindByName<Picker>("keyPkr").SelectedIndex = Constants.KEY_SIGNATURES.IndexOf(key);
+            popup.FindByName<Picker>("minPkr").SelectedIndex = Constants.DIFFICULTIES.IndexOf(min);
+            popup.FindByName<Picker>("maxPkr").SelectedIndex = Constants.DIFFICULTIES.IndexOf(max);
+            ((IButtonController)Harness.Descendants(popup).OfType<Button>().First(b => b.Text == (key == null ? "Cancel" : "Accept"))).SendClicked();
+            await Harness.Until(() => PopupNavigation.PopupStack.Count == 0);
+        }
+
+        [Fact]
+        public async Task FilterNarrowsTheListOnAllPiecesAndInACategory()
+        {
+            var app = Harness.Start();
+            await app.OpenList("Browse All Pieces");
+
+            app.Toolbar("Filter");
+            await Filter(null, "5", "8");
+            Assert.Equal(ByOpus, app.Rows);
+            app.Toolbar("Filter");
+            await Filter("", "5", "8");
+            await Harness.Until(() => app.Screen.Title == "All - 5 To 8");
+            Assert.Equal(new[] { "River Etude", "Ballade of the Grey Shore", "Winter Waltz", "Spring Mazurka", "Evening Nocturne" }, app.Rows);
+
+            app.Toolbar("Filter");
+            await Filter("B♭ Major", "", "");
+            await Harness.Until(() => app.Screen.Title == "All - B♭ Major");
+            Assert.Equal(new[] { "Spring Mazurka" }, app.Rows);
+
+            app.Menu("Categories");
+            await app.Select("Etude");
+            await Harness.Until(() => app.Rows.Count == 2);
+            app.Toolbar("Filter");
+            await Filter("C Minor", "", "");
+            await Harness.Until(() => app.Screen.Title == "Etude - C Minor");
+            Assert.Equal(new[] { "Storm Etude" }, app.Rows);
+        }
+
+        [Fact]
+        public async Task PieceDetailsShowTheFieldsGradientAndDifficulty()
+        {
+            var app = Harness.Start();
+            await app.OpenPiece("Storm Etude");
+
+            foreach (string field in new[] { "Storm Etude", "Op. 10, No. 12", "C Minor", "Etude", "9", "4" })
+                Assert.Contains(field, app.Lines);
+            var stops = ((LinearGradientBrush)app.Screen.Background).GradientStops.Select(s => s.Color);
+            Assert.Equal(new[] { GlobalResources.ThemeGreen, GlobalResources.ThemeCyan, GlobalResources.ThemeViolet }.Select(Color.FromHex), stops);
+            Assert.Equal(16, Grid.GetColumn(app.Find<Grid>("difficultyGrid").Children.Single()));
+            Assert.True(app.Find<Button>("downloadBT").IsVisible);
+
+            await ((NavigationPage)((FlyoutPage)Application.Current.MainPage).Detail).PopAsync();
+            await app.Select("Sunlit Waltz");
+            await Harness.Until(() => app.Screen.Title == "Sunlit Waltz" && app.Find<View>("content").IsVisible);
+            Assert.Equal(Color.FromHex(GlobalResources.ThemeYellow), ((LinearGradientBrush)app.Screen.Background).GradientStops[0].Color);
+            Assert.Equal(5, Grid.GetColumn(app.Find<Grid>("difficultyGrid").Children.Single()));
+        }
+
+        [Fact]
+        public async Task FavoriteTogglesAndFavoritesListsExactlyThem()
+        {
+            var app = Harness.Start();
+            await app.OpenPiece("River Etude");
+            var favorite = app.Find<Button>("favoriteBT");
+            Assert.Equal("Favorite", favorite.Text);
+
+            app.Click("Favorite");
+            Assert.Equal("Unfavorite", favorite.Text);
+            Assert.Equal(Color.FromHex(GlobalResources.OrangeColor), favorite.BackgroundColor);
+            app.Click("Unfavorite");
+            Assert.Equal("Favorite", favorite.Text);
+            Assert.Equal(Color.FromHex(GlobalResources.GoldColor), favorite.BackgroundColor);
+            app.Click("Favorite");
+
+            app.Menu("Home");
+            await app.OpenList("Favorites");
+            Assert.Equal(new[] { "River Etude" }, app.Rows);
+            Assert.Empty(app.Screen.ToolbarItems);
+        }
+
+        [Fact]
+        public async Task MusicViewShowsPagesAndPicksOne()
+        {
+            var app = Harness.Start();
+            await app.OpenPiece("Storm Etude");
+            var details = app.Screen;
+
+            app.Click("View sheet music");
+            await Harness.Until(() => app.Find<Label>("pageLbl").Text == "1 of 4");
+            Assert.IsType<MusicViewPage>(app.Screen);
+            Assert.Equal("Storm Etude", app.Find<Label>("titleLbl").Text);
+            Assert.Equal(new Uri(Harness.Service + "/pages/etude-10-12/1.jpg"), ((UriImageSource)app.Find<SMImage>("musicPage").Source).Uri);
+
+            var pageLbl = app.Find<Label>("pageLbl");
+            ((TapGestureRecognizer)pageLbl.GestureRecognizers.Single()).SendTapped(pageLbl);
+            var picker = (PagePickerPopup)PopupNavigation.PopupStack.Single();
+            var pages = picker.FindByName<ListView>("pagesLV");
+            Assert.Equal(new[] { "1 of 4", "2 of 4", "3 of 4", "4 of 4" }, pages.ItemsSource.Cast<string>());
+            pages.SelectedItem = "3 of 4";
+            await Harness.Until(() => PopupNavigation.PopupStack.Count == 0);
+            Assert.Equal("3 of 4", pageLbl.Text);
+            Assert.EndsWith("/3.jpg", ((UriImageSource)app.Find<SMImage>("musicPage").Source).Uri.ToString());
+
+            var exit = app.Find<Image>("exitImg");
+            ((TapGestureRecognizer)exit.GestureRecognizers.Single()).SendTapped(exit);
+            await Harness.Until(() => app.Screen == details);
+        }
+    }
+}
