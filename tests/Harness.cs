@@ -62,6 +62,8 @@ namespace MyZenbevan.Tests
 
         public static async Task StopService()
         {
+            if (service == null)
+                return;
             await service.StopAsync();
             await service.DisposeAsync();
             service = null;
