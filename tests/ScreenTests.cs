@@ -7,6 +7,8 @@ using MyZenbevan.Helper;
 using MyZenbevan.Pages;
 using Rg.Plugins.Popup.Services;
 using Xamarin.Forms;
+using Xamarin.Forms.Platform.Android;
+using Android.Views;
 using Xunit;
 
 namespace MyZenbevan.Tests
@@ -185,6 +187,28 @@ namespace MyZenbevan.Tests
             var exit = app.Find<Image>("exitImg");
             ((TapGestureRecognizer)exit.GestureRecognizers.Single()).SendTapped(exit);
             await Harness.Until(() => app.Screen == details);
+        }
+
+        [Fact]
+        public async Task SwipesAndTapsOnThePageTurnIt()
+        {
+            var app = Harness.Start();
+            await app.OpenPiece("Storm Etude");
+            app.Click("View sheet music");
+            await Harness.Until(() => app.Find<Label>("pageLbl")?.Text == "1 of 4");
+            var renderer = Platform.GetRenderer(app.Find<SMImage>("musicPage"));
+            string Touch(float fromX, float toX)
+            {
+                renderer.OnTouchEvent(MotionEvent.Obtain(0, 0, MotionEventActions.Down, fromX, 500, 0));
+                renderer.OnTouchEvent(MotionEvent.Obtain(0, 120, MotionEventActions.Up, toX, 510, 0));
+                return app.Find<Label>("pageLbl").Text;
+            }
+
+            Assert.Equal("2 of 4", Touch(900, 100));
+            Assert.EndsWith("/2.jpg", ((UriImageSource)app.Find<SMImage>("musicPage").Source).Uri.ToString());
+            Assert.Equal("1 of 4", Touch(100, 900));
+            Assert.Equal("1 of 4", Touch(100, 900));
+            Assert.Equal(new[] { "2 of 4", "3 of 4", "4 of 4", "4 of 4" }, Enumerable.Range(0, 4).Select(i => Touch(500, 505)));
         }
     }
 }
