@@ -36,7 +36,8 @@ namespace MyZenbevan.Tests
             Assert.Equal(Intent.ActionChooser, intents[0].Action);
             Assert.Equal(Intent.ActionSend, share.Action);
             Assert.Equal("text/plain", share.Type);
-            Assert.Contains("market", "" + intents[1].Data);
+            Assert.Equal("Zenbevan complete works sheet music!", share.Extras[Intent.ExtraSubject]);
+            Assert.Equal("market://details?id=com.example.sheetmusic", intents[1].Data.ToString());
             Assert.Equal(Intent.ActionView, intents[1].Action);
             var mail = (Intent)intents[2].Extras[Intent.ExtraIntent];
             Assert.Equal(Intent.ActionSendto, mail.Action);

@@ -31,11 +31,8 @@ namespace Xamarin.Forms
 
     public static class Forms
     {
-        public static Context Context { get; private set; }
-
         public static void Init(Context activity, Bundle bundle)
         {
-            Context = activity;
             Device.PlatformServices = new Platform.Android.PlatformServices();
             Device.Info = new Platform.Android.StandInDeviceInfo();
             DependencyService.Register<Platform.Android.SystemResourcesProvider>();

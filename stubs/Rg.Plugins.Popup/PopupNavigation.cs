@@ -4,7 +4,6 @@
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using Rg.Plugins.Popup.Pages;
-using Xamarin.Forms;
 
 namespace Rg.Plugins.Popup.Services
 {
@@ -19,7 +18,6 @@ namespace Rg.Plugins.Popup.Services
 
         public static Task PushAsync(PopupPage page, bool animate = true)
         {
-            page.Parent = Application.Current?.MainPage;
             stack.Add(page);
             page.SendAppearing();
             return Task.CompletedTask;
@@ -34,7 +32,6 @@ namespace Rg.Plugins.Popup.Services
             }
             stack.Remove(page);
             page.SendDisappearing();
-            page.Parent = null;
         }
     }
 }
