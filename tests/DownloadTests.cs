@@ -3,7 +3,6 @@ using System.Linq;
 using System.Threading.Tasks;
 using MyZenbevan.CustomComponents;
 using Xamarin.Forms;
-using Xamarin.Forms.Internals;
 using Xunit;
 
 namespace MyZenbevan.Tests
@@ -40,7 +39,7 @@ namespace MyZenbevan.Tests
             await app.Select("Storm Etude");
             await Harness.Until(() => app.Find<View>("content").IsVisible);
             app.Click("Download");
-            await app.Answer("Ok");
+            await app.Answer("Ok", "Download complete!");
             Assert.False(app.Find<Button>("downloadBT").IsVisible);
             app.Click("View sheet music");
             await Harness.Until(() => app.Find<Label>("pageLbl")?.Text == "1 of 4");
@@ -62,9 +61,7 @@ namespace MyZenbevan.Tests
             var icon = Icon(app, "Spring Mazurka");
 
             Tap(icon);
-            await Harness.Until(() => app.Platform.OpenDialogs.Count > 0);
-            Assert.Equal("No internet connection.", ((AlertArguments)app.Platform.OpenDialogs[0]).Message);
-            await app.Answer("Ok");
+            await app.Answer("Ok", "No internet connection.");
             Assert.True(icon.IsVisible);
             Assert.Equal("download.png", ((FileImageSource)icon.Source).File);
             Assert.Single(icon.GestureRecognizers);
@@ -72,9 +69,7 @@ namespace MyZenbevan.Tests
             await app.Select("Spring Mazurka");
             await Harness.Until(() => app.Find<View>("content").IsVisible);
             app.Click("Download");
-            await Harness.Until(() => app.Platform.OpenDialogs.Count > 0);
-            Assert.Equal("No internet connection.", ((AlertArguments)app.Platform.OpenDialogs[0]).Message);
-            await app.Answer("Ok");
+            await app.Answer("Ok", "No internet connection.");
             Assert.True(app.Find<Button>("downloadBT").IsEnabled);
             Assert.False(Directory.Exists(Path.Combine(app.Storage, "MyZenbevan", "pages", "mazurka-7-1")));
         }

@@ -122,9 +122,11 @@ namespace MyZenbevan.Tests
             await Until(() => Screen.Title == name && Find<View>("content").IsVisible);
         }
 
-        public async Task Answer(string button)
+        public async Task Answer(string button, string alertMessage = null)
         {
             await Until(() => Platform.OpenDialogs.Count > 0);
+            if (alertMessage != null)
+                Assert.Equal(alertMessage, ((Xamarin.Forms.Internals.AlertArguments)Platform.OpenDialogs[0]).Message);
             Platform.Answer(button);
         }
 
