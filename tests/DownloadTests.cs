@@ -36,8 +36,7 @@ namespace MyZenbevan.Tests
             var river = Path.Combine(app.Storage, "MyZenbevan", "pages", "etude-10-3");
             Assert.Equal(new[] { "1.jpg", "2.jpg", "3.jpg" }, Directory.GetFiles(river).Select(Path.GetFileName).OrderBy(f => f));
 
-            await app.Select("Storm Etude");
-            await Harness.Until(() => app.Find<View>("content").IsVisible);
+            await app.OpenPiece("Storm Etude");
             app.Click("Download");
             await app.Answer("Ok", "Download complete!");
             Assert.False(app.Find<Button>("downloadBT").IsVisible);
@@ -66,8 +65,7 @@ namespace MyZenbevan.Tests
             Assert.Equal("download.png", ((FileImageSource)icon.Source).File);
             Assert.Single(icon.GestureRecognizers);
 
-            await app.Select("Spring Mazurka");
-            await Harness.Until(() => app.Find<View>("content").IsVisible);
+            await app.OpenPiece("Spring Mazurka");
             app.Click("Download");
             await app.Answer("Ok", "No internet connection.");
             Assert.True(app.Find<Button>("downloadBT").IsEnabled);

@@ -115,9 +115,13 @@ namespace MyZenbevan.Tests
             await Until(() => list.SelectedItem == null);
         }
 
+        /// <summary>
+        /// Opens a piece's details from the list on screen, or from all pieces when on Home.
+        /// </summary>
         public async Task OpenPiece(string name)
         {
-            await OpenList("Browse All Pieces");
+            if (Rows.Count == 0)
+                await OpenList("Browse All Pieces");
             await Select(name);
             await Until(() => Screen.Title == name && Find<View>("content").IsVisible);
         }

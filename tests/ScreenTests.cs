@@ -133,8 +133,7 @@ namespace MyZenbevan.Tests
             Assert.True(app.Find<Button>("downloadBT").IsVisible);
 
             await ((NavigationPage)((FlyoutPage)Application.Current.MainPage).Detail).PopAsync();
-            await app.Select("Sunlit Waltz");
-            await Harness.Until(() => app.Screen.Title == "Sunlit Waltz" && app.Find<View>("content").IsVisible);
+            await app.OpenPiece("Sunlit Waltz");
             Assert.Equal(Color.FromHex(GlobalResources.ThemeYellow), ((LinearGradientBrush)app.Screen.Background).GradientStops[0].Color);
             Assert.Equal(5, Grid.GetColumn(app.Find<Grid>("difficultyGrid").Children.Single()));
         }
