@@ -66,19 +66,17 @@ namespace MyZenbevan.Tests
         {
             var app = Harness.Start();
             await app.OpenList("Browse All Pieces");
+            async Task Sort(string option, params string[] expected)
+            {
+                app.Toolbar("Sort");
+                await app.Answer(option);
+                await Harness.Until(() => app.Rows.SequenceEqual(expected));
+            }
 
-            app.Toolbar("Sort");
-            await app.Answer("Difficulty Ascending");
-            Assert.Equal(new[] { "Sunlit Waltz", "Lantern Nocturne", "Little Prelude", "Spring Mazurka", "Evening Nocturne", "Winter Waltz", "River Etude", "Ballade of the Grey Shore", "Storm Etude", "Heroic Polonaise" }, app.Rows);
-            app.Toolbar("Sort");
-            await app.Answer("Difficulty Descending");
-            Assert.Equal("Heroic Polonaise", app.Rows[0]);
-            app.Toolbar("Sort");
-            await app.Answer("Opus");
-            Assert.Equal(ByOpus, app.Rows);
-            app.Toolbar("Sort");
-            await app.Answer("Cancel");
-            Assert.Equal(ByOpus, app.Rows);
+            await Sort("Difficulty Ascending", "Sunlit Waltz", "Lantern Nocturne", "Little Prelude", "Spring Mazurka", "Evening Nocturne", "Winter Waltz", "River Etude", "Ballade of the Grey Shore", "Storm Etude", "Heroic Polonaise");
+            await Sort("Difficulty Descending", "Heroic Polonaise", "Storm Etude", "Ballade of the Grey Shore", "River Etude", "Winter Waltz", "Evening Nocturne", "Spring Mazurka", "Little Prelude", "Lantern Nocturne", "Sunlit Waltz");
+            await Sort("Opus", ByOpus);
+            await Sort("Cancel", ByOpus);
         }
 
         static async Task Filter(string key, string min, string max)
