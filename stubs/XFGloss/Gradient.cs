@@ -9,6 +9,8 @@ namespace XFGloss
     {
         internal LinearGradientBrush Brush { get; } = new LinearGradientBrush();
 
+        public GradientStopCollection Steps => Brush.GradientStops;
+
         public void AddStep(Color color, double position)
         {
             Brush.GradientStops.Add(new GradientStop(color, (float)position));

@@ -27,6 +27,10 @@ namespace MyZenbevan.Helper
             {
                 return false;
             }
+            finally
+            {
+                client.Dispose();
+            }
         }
 
         /// <summary>
@@ -49,6 +53,10 @@ namespace MyZenbevan.Helper
             catch
             {
                 return false;
+            }
+            finally
+            {
+                client.Dispose();
             }
         }
 

@@ -27,7 +27,9 @@ namespace MyZenbevan.Pages
             this.Title = piece.name;
 
             // Stored keys end in "M" for major and "m" for minor (e.g. "C#-m"). Major keys get the
-            // warm gradient and minor keys the cool one.
+            // warm gradient and minor keys the cool one. OnAppearing runs again after the music
+            // view closes, so the steps and the marker of the last run are cleared first.
+            xfgGradient.Steps.Clear();
             if (piece.key_signature.EndsWith("M"))
             {
                 xfgGradient.AddStep(Color.FromHex(GlobalResources.ThemeYellow), 0);
@@ -45,6 +47,7 @@ namespace MyZenbevan.Pages
             // 2 = 5, and 10 gives 18.
             int difficultyPosition = (int)((piece.difficulty - 1) * 2);
 
+            difficultyGrid.Children.Clear();
             difficultyGrid.Children.Add(new BoxView { Color = Xamarin.Forms.Color.Blue, HeightRequest = 20 }, difficultyPosition, 0);
 
             this.BindingContext = piece;
