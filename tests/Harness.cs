@@ -76,6 +76,20 @@ namespace MyZenbevan.Tests
             Assert.True(condition());
         }
 
+        /// <summary>
+        /// Waits until nothing holds the closed pages or activities any more; a closed page may
+        /// still be loading an image.
+        /// </summary>
+        public static Task AssertLetGo(params WeakReference[] closed)
+        {
+            return Until(() =>
+            {
+                GC.Collect();
+                GC.WaitForPendingFinalizers();
+                return closed.All(item => !item.IsAlive);
+            });
+        }
+
         public List<string> Lines => Platform.Describe(Screen);
 
         public List<string> Rows => Lines.Where(l => l.StartsWith("- ")).Select(l => l.Substring(2).Split(" / ")[0]).ToList();

@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
 using MyZenbevan.CustomClasses;
@@ -77,6 +79,17 @@ namespace MyZenbevan.Tests
             await Sort("Difficulty Descending", "Heroic Polonaise", "Storm Etude", "Ballade of the Grey Shore", "River Etude", "Winter Waltz", "Evening Nocturne", "Spring Mazurka", "Little Prelude", "Lantern Nocturne", "Sunlit Waltz");
             await Sort("Opus", ByOpus);
             await Sort("Cancel", ByOpus);
+
+            // Ten more pieces without an opus share opus and number; List.Sort over more than 16
+            // needs a comparer that finds them equal.
+            using (var db = new SQLite.SQLiteConnection(Path.Combine(app.Storage, "MyZenbevan", "Library", App.DATABASE_NAME)))
+                db.Execute("INSERT INTO Piece (num, name, key_signature, difficulty, category, source, pages) SELECT 0, name, key_signature, difficulty, category, source, pages FROM Piece");
+            app = Harness.Start(app.Storage);
+            await app.OpenList("Browse All Pieces");
+            await Sort("Difficulty Descending", "Heroic Polonaise", "Heroic Polonaise", "Storm Etude", "Storm Etude", "Ballade of the Grey Shore", "Ballade of the Grey Shore", "River Etude", "River Etude", "Winter Waltz", "Winter Waltz", "Evening Nocturne", "Evening Nocturne", "Spring Mazurka", "Spring Mazurka", "Little Prelude", "Little Prelude", "Lantern Nocturne", "Lantern Nocturne", "Sunlit Waltz", "Sunlit Waltz");
+            app.Toolbar("Sort");
+            await app.Answer("Opus");
+            await Harness.Until(() => app.Rows.Skip(10).SequenceEqual(ByOpus) && app.Rows.Take(10).OrderBy(name => name).SequenceEqual(ByOpus.OrderBy(name => name)));
         }
 
         static async Task Filter(string key, string min, string max)
@@ -94,6 +107,7 @@ namespace MyZenbevan.Tests
         {
             var app = Harness.Start();
             await app.OpenList("Browse All Pieces");
+            var leftBehind = new List<WeakReference> { new WeakReference(app.Screen) };
 
             app.Toolbar("Filter");
             await Filter(null, "5", "8");
@@ -111,10 +125,14 @@ namespace MyZenbevan.Tests
             app.Menu("Categories");
             await app.Select("Etude");
             await Harness.Until(() => app.Rows.Count == 2);
+            leftBehind.Add(new WeakReference(app.Screen));
             app.Toolbar("Filter");
             await Filter("C Minor", "", "");
             await Harness.Until(() => app.Screen.Title == "Etude - C Minor");
             Assert.Equal(new[] { "Storm Etude" }, app.Rows);
+
+            app.Menu("Home");
+            await Harness.AssertLetGo(leftBehind.ToArray());
         }
 
         [Fact]
@@ -184,6 +202,18 @@ namespace MyZenbevan.Tests
             var exit = app.Find<Image>("exitImg");
             ((TapGestureRecognizer)exit.GestureRecognizers.Single()).SendTapped(exit);
             await Harness.Until(() => app.Screen == details);
+            await Harness.AssertLetGo(await ViewAndClose(app), await ViewAndClose(app));
+        }
+
+        static async Task<WeakReference> ViewAndClose(Harness app)
+        {
+            app.Click("View sheet music");
+            await Harness.Until(() => app.Find<Label>("pageLbl")?.Text == "1 of 4");
+            var view = new WeakReference(app.Screen);
+            var exit = app.Find<Image>("exitImg");
+            ((TapGestureRecognizer)exit.GestureRecognizers.Single()).SendTapped(exit);
+            await Harness.Until(() => app.Screen is PieceDetailsPage);
+            return view;
         }
 
         [Fact]

@@ -1,4 +1,6 @@
+using System;
 using System.IO;
+using System.Threading.Tasks;
 using Android.Content;
 using Xunit;
 
@@ -18,11 +20,17 @@ namespace MyZenbevan.Tests
             App.Database.ToggleFavorite(4);
             Harness.Start(app.Storage);
             Assert.True(App.Database.IsFavorite(4));
+
+            var withoutLibrary = Directory.CreateTempSubdirectory().FullName;
+            Directory.CreateDirectory(Path.Combine(withoutLibrary, "MyZenbevan"));
+            Harness.Start(withoutLibrary);
+            Assert.True(File.Exists(Path.Combine(withoutLibrary, "MyZenbevan", "Library", App.DATABASE_NAME)));
         }
 
         [Fact]
-        public void AboutActionsStartTheirIntents()
+        public async Task AboutActionsStartTheirIntents()
         {
+            var beforeRelaunch = new WeakReference(Harness.Start().Activity);
             var app = Harness.Start();
             app.Menu("About");
 
@@ -44,6 +52,7 @@ namespace MyZenbevan.Tests
             Assert.Equal("mailto:", mail.Data.ToString());
             Assert.Equal(new[] { "feedback@sheetmusic.example" }, mail.Extras[Intent.ExtraEmail]);
             Assert.Equal("Feedback/Suggestions for MyZenbevan", mail.Extras[Intent.ExtraSubject]);
+            await Harness.AssertLetGo(beforeRelaunch);
         }
     }
 }

@@ -59,9 +59,9 @@ namespace MyZenbevan.Droid
 
             XFGloss.Droid.Library.Init(this, bundle);
 
-            // The sender is the empty string, matching the sends above; Forms delivers a message
-            // only when the sender type and message name both match.
-            MessagingCenter.Subscribe<string, string>("", "AboutAction", (sender, args) =>
+            // Subscribed as this activity, so a finished activity is let go and only the running
+            // one acts; Forms delivers a message only when the sender type and message name match.
+            MessagingCenter.Subscribe<string, string>(this, "AboutAction", (sender, args) =>
             {
                 if (args == "Share")
                     Share();
@@ -76,9 +76,8 @@ namespace MyZenbevan.Droid
 		public void DeployDatabaseToStorage(string dbName)
 		{
 			string path = Environment.ExternalStorageDirectory.Path + "/MyZenbevan";
-			Java.IO.File dirFile = new Java.IO.File(path);
-			// Mkdirs creates both MyZenbevan and its Library subfolder, but only when MyZenbevan is
-			// absent; if MyZenbevan exists without Library, the database copy below fails.
+			Java.IO.File dirFile = new Java.IO.File(path + "/Library");
+			// Mkdirs creates MyZenbevan and its Library subfolder, whichever of them is absent.
 			if (!dirFile.Exists())
 			{
 				Java.IO.File file2 = new Java.IO.File(Environment.ExternalStorageDirectory.Path + "/MyZenbevan/Library");

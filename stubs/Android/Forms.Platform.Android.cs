@@ -65,7 +65,7 @@ namespace Xamarin.Forms.Platform.Android
         readonly Context context;
         readonly Application application;
         readonly List<Page> modalStack = new List<Page>();
-        readonly HashSet<Page> watched = new HashSet<Page>();
+        readonly ConditionalWeakTable<Page, object> watched = new ConditionalWeakTable<Page, object>();
 
         public Platform(Context context, Application application)
         {
@@ -166,8 +166,9 @@ namespace Xamarin.Forms.Platform.Android
         {
             AddRenderers(page);
             page.SendAppearing();
-            if (!watched.Add(page))
+            if (watched.TryGetValue(page, out _))
                 return;
+            watched.Add(page, null);
             if (page is FlyoutPage flyout)
             {
                 Page detail = flyout.Detail;

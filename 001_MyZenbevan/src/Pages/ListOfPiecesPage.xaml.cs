@@ -24,7 +24,7 @@ namespace MyZenbevan.Pages {
             InitializeComponent();
 
             this.Title = "All";
-            MessagingCenter.Subscribe<string, string>("", "Filter", async (sender, arg) => {
+            MessagingCenter.Subscribe<string, string>(this, "Filter", async (sender, arg) => {
                 // The message carries "category|min|max". A category of "0" means no category
                 // filter, and a range of 0 to 10 counts as unfiltered when building the title.
                 // Fewer than three fields throws on the index.
@@ -55,18 +55,18 @@ namespace MyZenbevan.Pages {
                 ToolbarItems.Clear();
             }
             else {
-                // Every instance subscribes with the same sender key, so one filter message
-                // updates every open list page that subscribed.
-                MessagingCenter.Subscribe<string, string>("", "Filter", async (sender, arg) => {
+                // Every instance subscribes as itself, so one filter message updates every open list
+                // page, and MessagingCenter lets a page go once nothing else holds it.
+                MessagingCenter.Subscribe<string, string>(this, "Filter", async (sender, arg) => {
                     var args = arg.Split('|');
                     pieces= await App.Database.GetFilteredPiecesAsync(args[0], float.Parse(args[1]), float.Parse(args[2]), this.category);
 
                     piecesLV.ItemsSource = pieces;
 
                     if (args[1] == "0" && args[2] == "10")
-                        this.Title = category + (args[0] == "0" ? "" : " - " + args[0]);
+                        this.Title = this.category + (args[0] == "0" ? "" : " - " + args[0]);
                     else
-                        Title = category + " - " + (args[0] == "0" ? "" : args[0] + " | ") + args[1] + " To " + args[2];
+                        Title = this.category + " - " + (args[0] == "0" ? "" : args[0] + " | ") + args[1] + " To " + args[2];
                 });
             }
         }

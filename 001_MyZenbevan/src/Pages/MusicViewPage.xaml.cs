@@ -26,9 +26,9 @@ namespace MyZenbevan.Pages
             BindingContext = musicPage;
             InitTapGestures();
 
-            // Both subscriptions use an empty-string sender, so any code publishing "Gesture" or
-            // "Page" this way turns this page, and they are never unsubscribed here.
-            MessagingCenter.Subscribe<string, string>("", "Gesture", (sender, arg) =>
+            // Both subscriptions are made as this page, so any code publishing "Gesture" or "Page"
+            // with a string sender turns it, and MessagingCenter lets the page go once it is closed.
+            MessagingCenter.Subscribe<string, string>(this, "Gesture", (sender, arg) =>
              {
                  if (arg == "Forward")
                  {
@@ -46,7 +46,7 @@ namespace MyZenbevan.Pages
 
             // The picker popup sends the chosen page number; it is used as is, with no range check
             // against piece.pages.
-            MessagingCenter.Subscribe<string, int>("", "Page", (sender, arg) =>
+            MessagingCenter.Subscribe<string, int>(this, "Page", (sender, arg) =>
              {
                  currentPage = arg;
                  musicPage.Source = dir + currentPage + ".jpg";

@@ -46,8 +46,10 @@ namespace Zenbevan.Helper
             {
                 if (x.num > y.num)
                     return 1;
-                else
+                else if (x.num < y.num)
                     return -1;
+                else
+                    return 0;
             }
 
             // Different opus strings are compared as text with String.Compare, which puts null
