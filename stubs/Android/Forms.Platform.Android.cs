@@ -166,9 +166,8 @@ namespace Xamarin.Forms.Platform.Android
         {
             AddRenderers(page);
             page.SendAppearing();
-            if (watched.TryGetValue(page, out _))
+            if (!watched.TryAdd(page, null))
                 return;
-            watched.Add(page, null);
             if (page is FlyoutPage flyout)
             {
                 Page detail = flyout.Detail;
