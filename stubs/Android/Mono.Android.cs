@@ -1,5 +1,5 @@
 // Stand-in for Mono.Android (Xamarin.Android's binding of the Android API), which can't be had
-// here: only the types and members that 002_MyZenbevanDroid calls. Files live on this machine's
+// here: only the types and members that MyZenbevanDroid calls. Files live on this machine's
 // disk; started activities are printed and kept, since no other app is here to take them.
 using System;
 using System.Collections.Generic;
