@@ -80,8 +80,7 @@ namespace MyZenbevan.Droid
 			// Mkdirs creates MyZenbevan and its Library subfolder, whichever of them is absent.
 			if (!dirFile.Exists())
 			{
-				Java.IO.File file2 = new Java.IO.File(Environment.ExternalStorageDirectory.Path + "/MyZenbevan/Library");
-				file2.Mkdirs();
+				dirFile.Mkdirs();
 			}
 			// CreateNewFile returns false without throwing when the file already exists, so this
 			// runs on every start; the .nomedia marker keeps media scanners from indexing the

@@ -1,3 +1,4 @@
+using System.Net;
 using System.Net.Http;
 using System.Threading.Tasks;
 
@@ -17,7 +18,7 @@ namespace MyZenbevan.Helper
             {
                 HttpResponseMessage response = await client.SendAsync(request);
 
-                if ((int)response.StatusCode == 200)
+                if (response.StatusCode == HttpStatusCode.OK)
                 {
                     return true;
                 }
@@ -44,7 +45,7 @@ namespace MyZenbevan.Helper
             {
                 HttpResponseMessage response = await client.SendAsync(request);
 
-                if ((int)response.StatusCode == 200)
+                if (response.StatusCode == HttpStatusCode.OK)
                 {
                     return true;
                 }
